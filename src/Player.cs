@@ -7,9 +7,8 @@ public class Player : MonoBehaviour {
 
     private void Update() {
         // Both pressing R and falling below dieY count as a death and add an attempt.
-        if (Input.GetKeyDown(KeyCode.R) || gameObject.transform.position.y < Main.Ref.dieY) {
+        if (Input.GetKeyDown(KeyCode.R) || transform.position.y < Main.Ref.dieY) {
             Main.Ref.Die();
-            return;
         }
     }
 }
